@@ -32,7 +32,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 	static ExitPopupCallback exitPopupCallback;
 
 	//에셋번들을 저장하는 경로
-	string url = "https://bundles.example/Android/";
+	public string url = "https://bundles.example/Android/";
 
 	//<summary>
 	//다운로드 리스트

@@ -1,0 +1,8 @@
+public class BallTableData
+{
+	public class Data
+	{
+		public string FILENAME;
+		public string NAME;
+	}
+}

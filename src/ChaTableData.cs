@@ -1,0 +1,8 @@
+public class ChaTableData
+{
+	public class Data
+	{
+		public string FILENAME;
+		public string NAME;
+	}
+}
