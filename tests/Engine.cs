@@ -17,6 +17,12 @@ static class Engine
 		return folder;
 	}
 
+	/// <summary>Publishes the placeholder bundles into the folder's "server" and gives their url.</summary>
+	public static string Bundles(string folder)
+	{
+		return Program.Publish(Path.Combine(AppContext.BaseDirectory, "bundles"), Path.Combine(folder, "server"));
+	}
+
 	/// <summary>The mouse for the next frame, then the frame.</summary>
 	public static void Frame(bool held, float x, float y, float seconds = 1.0f / 60)
 	{
