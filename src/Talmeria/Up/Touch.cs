@@ -175,7 +175,7 @@ namespace Talmeria.Up {
                 }
 
                 // End push
-                if (curState.state == InputState.STATE.PUSHED_LEFT) {
+                else if (curState.state == InputState.STATE.PUSHED_LEFT) {
                     // From a long press the threshold uses the screen height only, e.g. 0.03 ×
                     // 1920 = 57.6 px.
                     float dist = Vector3.Distance(curState.originPos, Input.mousePosition);
@@ -196,7 +196,7 @@ namespace Talmeria.Up {
                 }
 
                 // End drag
-                if (curState.state == InputState.STATE.DRAG_LEFT) {
+                else if (curState.state == InputState.STATE.DRAG_LEFT) {
                     // 모바일 터치 화면 인텐시브한 사용의 경우 이동이 없더라도 이와같은 조건을 충족하여 드래깅오류발생 ///
                     if (curState.originPos != Input.mousePosition) {
                         curState.dragCount++;
