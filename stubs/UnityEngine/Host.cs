@@ -100,41 +100,27 @@ namespace UnityEngine
 	public class Coroutine
 	{
 		internal MonoBehaviour owner;
-		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal object wait;
 		internal float resumeAt;
+		internal int frame;
 		internal bool done;
 
 		internal bool Ready()
 		{
 			WWW www = wait as WWW;
-			Coroutine inner = wait as Coroutine;
-			return null != www ? www.isDone : null != inner ? inner.done : Time.time >= resumeAt;
+			// Never again in the frame that yielded.
+			return Host.frame > frame && (null != www ? www.isDone : Time.time >= resumeAt);
 		}
 
-		// Runs to the next yield that waits.
+		// Runs to the next yield.
 		internal void Advance()
 		{
-			while (0 < stack.Count)
-			{
-				IEnumerator top = stack.Peek();
-				if (false == top.MoveNext())
-				{
-					stack.Pop();
-					continue;
-				}
-				IEnumerator nested = top.Current as IEnumerator;
-				if (null != nested)
-				{
-					stack.Push(nested);
-					continue;
-				}
-				wait = top.Current;
-				WaitForSeconds seconds = wait as WaitForSeconds;
-				resumeAt = null != seconds ? Time.time + seconds.seconds : Time.time;
-				return;
-			}
-			done = true;
+			done = false == routine.MoveNext();
+			wait = done ? null : routine.Current;
+			WaitForSeconds seconds = wait as WaitForSeconds;
+			resumeAt = null != seconds ? Time.time + seconds.seconds : Time.time;
+			frame = Host.frame;
 		}
 	}
 
@@ -144,6 +130,7 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<KeyValuePair<float, Action>> later = new List<KeyValuePair<float, Action>>();
 		internal static string pendingLevel;
+		internal static int frame;
 		public static List<string> log = new List<string>();
 		public static bool quit;
 		public static Dictionary<string, Object> resources = new Dictionary<string, Object>();
@@ -186,6 +173,7 @@ namespace UnityEngine
 		/// <summary>One frame: time, Start and Update, coroutines, due delayed calls, a level load.</summary>
 		public static void Step(float deltaTime = 1.0f / 60)
 		{
+			frame++;
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
 			foreach (GameObject go in SceneObjects())
@@ -247,8 +235,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine coroutine = new Coroutine { owner = owner };
-			coroutine.stack.Push(routine);
+			Coroutine coroutine = new Coroutine { owner = owner, routine = routine };
 			coroutine.Advance();
 			if (false == coroutine.done)
 			{
