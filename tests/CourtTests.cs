@@ -67,7 +67,8 @@ public class CourtTests
 	[Fact]
 	public void GoalChecksRecordTheBallPassingInOrder()
 	{
-		Collider ball = Host.Build("Ball", ":Ball,Collider").GetComponent<Collider>();
+		AssetBundleManager bundles = Singleton<AssetBundleManager>.Instance;
+		Collider ball = bundles.AssetInstantiate("ball", "ball_01").GetComponent<Collider>();
 		Collider wall = Host.Build("Wall", ":Collider").GetComponent<Collider>();
 		Transform rim = court.rimnetObj.transform;
 
@@ -76,5 +77,6 @@ public class CourtTests
 		rim.FindChild("GoalCheck2").gameObject.SendMessage("OnTriggerEnter", ball);
 
 		Assert.Equal(new[] { "GoalCheck1", "GoalCheck2" }, ball.GetComponent<Ball>().collisionName);
+		Assert.Empty(bundles.AssetInstantiate("ball", "ball_01").GetComponent<Ball>().collisionName);
 	}
 }

@@ -193,7 +193,7 @@ namespace UnityEngine
 			}
 			foreach (Coroutine routine in coroutines.ToArray())
 			{
-				if (routine.owner == null)
+				if (null == routine.owner)
 				{
 					routine.done = true;
 				}
