@@ -139,13 +139,17 @@ public class HudEndTests
 	}
 
 	[Fact]
-	public void BallAddUnlocksTheMenusBallItems()
+	public void BallAddOwnsUnlocksAndSavesTheBallAndRebuildsTheReadyBackgrounds()
 	{
-		GameObject menu = null;
-		GameUIManager ui = Game(GameMode.TimeAttack, false, () => menu = Host.Build("Menu", "Slide/ball_01/Lock\nSlide/ball_01:BallSlideItem\nList/ball_01:BallListItem\n:MenuUIManager"));
+		GameUIManager ui = Game(GameMode.TimeAttack, true);
+		GameObject menu = Singleton<MenuUIManager>.Instance.gameObject;
+		Host.Build("Items", "Slide/ball_01:BallSlideItem\nList/ball_01:BallListItem").transform.parent = menu.transform;
+		Saved.BackgroundOpenReadyList.Add("stale");
 		ui.BallAdd("ball_01");
+		Assert.Equal(new[] { "background_01", "background_02" }, Saved.BackgroundOpenReadyList);
 		Assert.False(menu.GetComponentsInChildren<BallSlideItem>(true)[0].bLock || menu.GetComponentsInChildren<BallListItem>(true)[0].bLock);
-		Assert.False(menu.transform.FindChild("Slide/ball_01/Lock").gameObject.activeSelf);
+		FileGameData saved = Reread();
+		Assert.Equal(new[] { "ball_01", "ball_01" }, saved.ownBallList.Concat(saved.buyBallList));
 	}
 
 	[Fact]

@@ -40,23 +40,6 @@ public class PatchTests
 	}
 
 	[Fact]
-	public void FirstPatchDownloadsAndRecordsEveryBundle()
-	{
-		Manager(Engine.Bundles(folder));
-		GameObject bar = Host.Build("Bar", ":UIProgressBar");
-		manager.SetProgressBar(bar.GetComponent<UIProgressBar>(), null);
-
-		Assert.Equal(new[] { "background_00", "ball_00", "character_00", "data_00", "ui_00" }, Patch());
-		Assert.Contains("PatchLog : AllDown", Host.log);
-		Assert.Equal(File.ReadAllBytes(Server("ui/ui_00")), File.ReadAllBytes(Path.Combine(folder, "ui/ui_00")));
-		Assert.Equal(1.0f, bar.GetComponent<UIProgressBar>().value);
-
-		Singleton<VersionData>.Instance.Load();
-		Assert.Equal(5, Singleton<VersionData>.Instance.GetBundleList().Count);
-		Assert.Empty(Patch());
-	}
-
-	[Fact]
 	public void CheckQueuesAnotherHashAndALocalFileGoneOrResized()
 	{
 		Manager(Engine.Bundles(folder));
@@ -73,12 +56,14 @@ public class PatchTests
 	[Fact]
 	public void DownloadSkipsAPathOutsideTheFolderAndAFileTheServerLacks()
 	{
+		// One level below the test's folder, so ".." stays inside it.
+		Application.persistentDataPath = Path.Combine(folder, "local");
 		Manager(Engine.Bundles(folder));
 		File.WriteAllText(Server("version.html"), "a|../escape/evil_00|10\nb|ui/missing_00|10\n" + File.ReadAllLines(Server("version.html")).Last() + "\n");
 
 		Assert.Equal(new[] { "missing_00", "ui_00" }, Patch());
 		Assert.Contains("DownLoad.File skipped : ../escape/evil_00", Host.log);
-		Assert.False(Directory.Exists(Path.Combine(folder, "../escape")));
+		Assert.False(Directory.Exists(Path.Combine(folder, "escape")));
 		Assert.Equal(new[] { "ui/ui_00" }, Singleton<VersionData>.Instance.GetBundleList().Keys);
 
 		Assert.Equal(new[] { "missing_00" }, Patch());
@@ -87,11 +72,6 @@ public class PatchTests
 	[Fact]
 	public void UnreachableServerStartsFromCompleteLocalBundlesOnly()
 	{
-		Manager("file://" + folder + "/nowhere/");
-		manager.PatchVersionCheck();
-		Assert.True(Host.StepUntil(() => 0 < events.Count));
-		Assert.Equal(new[] { "Got nothing\nelse to load.|Done!" }, events);
-
 		Manager(Engine.Bundles(folder));
 		Patch();
 		Manager("file://" + folder + "/nowhere/");

@@ -16,6 +16,8 @@ public class StartTests
 		Assert.Equal("60", Singleton<GameUIManager>.Instance.TimeAttackTimeText);
 		Assert.NotNull(GameObject.Find("ballstand_01"));
 		Assert.NotNull(GameObject.Find("Rimnet"));
+		Singleton<VersionData>.Instance.Load();
+		Assert.Equal(5, Singleton<VersionData>.Instance.GetBundleList().Count);
 
 		Assert.True(Program.Start(GameMode.Match, url));
 		Assert.DoesNotContain(Host.log, line => line.StartsWith("DownLoad"));

@@ -57,6 +57,15 @@ public class TouchTests
 		touch.DragSens.weight = 2;
 		Step(touch, false, 500, 1000, S.NONE, 1);
 
+		// A long press drags past 3% of the height (1920), 57.6 px, and starts as DOWN whichever way it went.
+		Step(touch, true, 500, 1000, S.CLICK_LEFT);
+		Step(touch, true, 500, 1000, S.NONE, 0.1f);
+		Step(touch, true, 500, 1000, S.PUSHED_LEFT, 0.05f);
+		Step(touch, true, 500, 1050, S.PUSHED_LEFT);
+		Assert.Equal(D.DOWN, Step(touch, true, 500, 1100, S.DRAG_LEFT).dragDir);
+		Step(touch, false, 500, 1100, S.DRAG_RELEASE_LEFT);
+		Step(touch, false, 500, 1100, S.NONE, 1);
+
 		// 3% of the shorter side (1080) is 32.4 px.
 		Step(touch, true, 500, 1000, S.CLICK_LEFT);
 		Step(touch, true, 530, 1000, S.NONE);
@@ -86,19 +95,23 @@ public class TouchTests
 		InputState drag = Step(touch, true, 520, 840, S.DRAG_LEFT);
 		Assert.Equal(20, drag.dragDistanceX);
 		Assert.Equal(60, drag.dragDistanceY);
+		// Measured from the press point (500, 1000), not from the last frame, the turn to the right still reads DOWN.
+		Assert.Equal(D.DOWN, Step(touch, true, 600, 860, S.DRAG_LEFT).dragDir);
 	}
 
 	[Fact]
 	public void DragDirections()
 	{
 		Touch touch = Fresh(Touch.TouchMode.MODERN, 1);
-		var moves = new[] { (0, 100, D.UP), (100, 0, D.RIGHT), (0, -100, D.DOWN), (-100, 0, D.LEFT) };
+		// Degrees clockwise from up, each band edge tried a degree either side.
+		var moves = new[] { (0, D.UP), (180, D.DOWN), (-90, D.LEFT), (44, D.UP), (46, D.RIGHT), (134, D.RIGHT), (136, D.DOWN), (-44, D.UP), (-46, D.LEFT), (-144, D.LEFT), (-146, D.DOWN) };
 
-		foreach (var (dx, dy, dir) in moves)
+		foreach (var (angle, dir) in moves)
 		{
+			double radians = angle * System.Math.PI / 180;
 			Engine.Frame(false, 500, 1000, 1);
 			Engine.Frame(true, 500, 1000);
-			Engine.Frame(true, 500 + dx, 1000 + dy);
+			Engine.Frame(true, 500 + (float)(100 * System.Math.Sin(radians)), 1000 + (float)(100 * System.Math.Cos(radians)));
 			Assert.Equal(dir, touch.CurrentState.dragDir);
 		}
 	}
