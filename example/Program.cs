@@ -184,7 +184,8 @@ Dunk:TweenScale";
 		Talmeria.Up.Singleton<DataManager>.Instance.gameMode = mode;
 		Talmeria.Up.Singleton<AssetBundleManager>.Instance.url = url;
 		Host.Build("PatchUI", PatchScene);
-		Host.StepUntil(() => "Game" == Application.loadedLevelName || Host.quit);
+		// Enough frames to outlast the patch's own time limits on a server that stalls.
+		Host.StepUntil(() => "Game" == Application.loadedLevelName || Host.quit, 200000);
 		return "Game" == Application.loadedLevelName;
 	}
 

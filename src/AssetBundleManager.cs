@@ -178,11 +178,12 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 			progressLabel.ProcessText();
 		}
 		
-		yield return versionWWW;
+		while (false == versionWWW.isDone && DateTime.Now < limitTime)
+			yield return null;
 		
-		// On a version fetch error the game still runs if every recorded local bundle exists with
-		// its recorded size; otherwise the exit popup is shown.
-		if(string.IsNullOrEmpty(versionWWW.error) == false)
+		// On a version fetch error or past the time limit the game still runs if every recorded
+		// local bundle exists with its recorded size; otherwise the exit popup is shown.
+		if(false == versionWWW.isDone || string.IsNullOrEmpty(versionWWW.error) == false)
 		{
 			//<summary>
 			//서버에서 version.html을 불러오지 못하는 경우
@@ -332,11 +333,12 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 			Debug.Log ("DownLoad.File : " + filePath);
 			patchWWW = new WWW(filePath);
 			
-			yield return patchWWW;
+			while (false == patchWWW.isDone && DateTime.Now < limitTime)
+				yield return null;
 			
-			// A failed download is skipped without updating its version record, so it stays out of
-			// date and is queued again on the next check.
-			if( false == string.IsNullOrEmpty(patchWWW.error))
+			// A failed or timed-out download is skipped without updating its version record, so it
+			// stays out of date and is queued again on the next check.
+			if( false == patchWWW.isDone || false == string.IsNullOrEmpty(patchWWW.error))
 			{
 				//<summary>
 				//다운로드 실패
@@ -461,6 +463,12 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 		try
 		{
 			string path = GetPath();
+			// The bundles of an earlier load are unloaded first, so their files can be loaded again.
+			foreach (AssetData data in assetBundles.Values)
+			{
+				for (int i=0; i<data.asset.Count; i++)
+					data.asset[i].Unload(false);
+			}
 			assetBundles.Clear();
 			
 			int LoopCount = 0;

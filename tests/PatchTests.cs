@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Talmeria.Up;
 using UnityEngine;
 using Xunit;
@@ -80,6 +82,16 @@ public class PatchTests
 		Assert.True(Host.StepUntil(() => 0 < events.Count));
 		Assert.Equal(new[] { "done" }, events);
 
+		// A server that takes the connection and never answers is given up after the 5 seconds.
+		TcpListener stalled = new TcpListener(IPAddress.Loopback, 0);
+		stalled.Start();
+		Manager("http://localhost:" + ((IPEndPoint)stalled.LocalEndpoint).Port + "/");
+		events.Clear();
+		manager.PatchVersionCheck();
+		Assert.True(Host.StepUntil(() => 0 < events.Count, 20000));
+		Assert.Equal(new[] { "done" }, events);
+		stalled.Stop();
+
 		File.AppendAllText(Path.Combine(folder, "data/data_00"), "x");
 		events.Clear();
 		manager.PatchVersionCheck();
@@ -94,6 +106,8 @@ public class PatchTests
 		Patch();
 		Shader runtime = Host.shaders["Standard"] = new Shader("Standard");
 
+		Assert.True(manager.LoadBundle());
+		// A second load, as after a new patch, frees the files of the first.
 		Assert.True(manager.LoadBundle());
 		Assert.Equal(new[] { "background", "ball", "character", "data", "ui" }, manager.assetBundles.Keys.OrderBy(k => k));
 		GameObject stand = manager.AssetInstantiate("background", "ballstand_01");

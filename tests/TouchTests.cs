@@ -48,8 +48,9 @@ public class TouchTests
 		Step(touch, true, 500, 1000, S.CLICK_LEFT);
 		Step(touch, true, 500, 1000, S.NONE);
 		Step(touch, false, 500, 1000, S.RELEASE_LEFT);
-		Step(touch, false, 500, 1000, S.NONE, 1);
+		Step(touch, false, 500, 1000, S.NONE, 0.1f);
 
+		// The second press of a quick pair is held the same 0.13 s before it pushes.
 		Step(touch, true, 500, 1000, S.CLICK_LEFT);
 		Step(touch, true, 500, 1000, S.NONE, 0.1f);
 		Step(touch, true, 500, 1000, S.PUSHED_LEFT, 0.05f);
@@ -75,6 +76,8 @@ public class TouchTests
 		InputState moved = Step(touch, true, 550, 990, S.DRAG_LEFT);
 		Assert.Equal(10, moved.dragDistanceX);
 		Assert.Equal(10, moved.dragDistanceY);
+		// Past 70% of the threshold from the anchor the frame keeps its movement.
+		Assert.Equal(30, Step(touch, true, 580, 990, S.DRAG_LEFT).dragDistanceX);
 		// From the anchor (540, 1000) the release point lies below, though the drag went right.
 		Assert.Equal(D.DOWN, Step(touch, false, 540, 900, S.DRAG_RELEASE_LEFT).dragDir);
 	}
@@ -104,7 +107,7 @@ public class TouchTests
 	{
 		Touch touch = Fresh(Touch.TouchMode.MODERN, 1);
 		// Degrees clockwise from up, each band edge tried a degree either side.
-		var moves = new[] { (0, D.UP), (180, D.DOWN), (-90, D.LEFT), (44, D.UP), (46, D.RIGHT), (134, D.RIGHT), (136, D.DOWN), (-44, D.UP), (-46, D.LEFT), (-144, D.LEFT), (-146, D.DOWN) };
+		var moves = new[] { (0, D.UP), (180, D.DOWN), (-90, D.LEFT), (44, D.UP), (46, D.RIGHT), (134, D.RIGHT), (136, D.DOWN), (-44, D.UP), (-46, D.LEFT), (-134, D.LEFT), (-136, D.DOWN) };
 
 		foreach (var (angle, dir) in moves)
 		{

@@ -65,20 +65,38 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
+		/// <summary>The full paths of the bundles loaded and not yet unloaded.</summary>
+		internal static HashSet<string> open = new HashSet<string>();
 		ZipArchive zip;
+		string path;
 		Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-		/// <summary>Null when the file is missing or no bundle.</summary>
+		/// <summary>Null when the file is missing, no bundle, or already loaded and not unloaded.</summary>
 		public static AssetBundle CreateFromFile(string path)
 		{
+			string fullPath = Path.GetFullPath(path);
+			if (open.Contains(fullPath))
+			{
+				Debug.Log("AssetBundle already loaded : " + path);
+				return null;
+			}
 			try
 			{
-				return new AssetBundle { zip = ZipFile.OpenRead(path), name = Path.GetFileName(path) };
+				AssetBundle bundle = new AssetBundle { zip = ZipFile.OpenRead(fullPath), path = fullPath, name = Path.GetFileName(path) };
+				open.Add(fullPath);
+				return bundle;
 			}
 			catch (Exception)
 			{
 				return null;
 			}
+		}
+
+		/// <summary>Frees the file for another load; the assets already taken from it stay, whatever the flag.</summary>
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			open.Remove(path);
+			zip.Dispose();
 		}
 
 		public bool Contains(string name)

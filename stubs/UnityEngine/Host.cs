@@ -146,6 +146,7 @@ namespace UnityEngine
 			}
 			coroutines.Clear();
 			later.Clear();
+			AssetBundle.open.Clear();
 			log.Clear();
 			resources.Clear();
 			shaders.Clear();

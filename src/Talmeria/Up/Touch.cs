@@ -157,10 +157,9 @@ namespace Talmeria.Up {
                             curState.dragDir = newDir;
                         }
                     }
-                    else if (lastLeftClick.eventTime + PUSHED_TIME <= Time.time) {
-                        // The hold is timed from lastLeftClick, which the second tap of a pair
-                        // sets to 0. A held second tap therefore becomes PUSHED_LEFT on its first
-                        // held frame once the game has run 0.13 s.
+                    else if (curState.eventTime + PUSHED_TIME <= Time.time) {
+                        // The hold is timed from this press, so the second tap of a pair is held
+                        // the same 0.13 s as a first one.
                         curState.state = InputState.STATE.PUSHED_LEFT;
                         curState.eventTime = Time.time;
                         curState.pos.Set(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
@@ -225,8 +224,6 @@ namespace Talmeria.Up {
                             }
 
                             curState.dragDir = newDir;
-                            curState.dragDistanceX = 0;
-                            curState.dragDistanceY = 0;
                         }
                     }
                     else {
@@ -378,8 +375,8 @@ namespace Talmeria.Up {
 
         protected InputState.DRAG_DIRECTION GetDragDir(float dragAngle) {
             InputState.DRAG_DIRECTION curDir;
-            // The bands are: UP [-45, 45), RIGHT [45, 135), DOWN at or above 135 or below -145,
-            // and LEFT [-145, -45). Any angle that fails every test, NaN included, lands on LEFT.
+            // The bands are: UP [-45, 45), RIGHT [45, 135), DOWN at or above 135 or below -135,
+            // and LEFT [-135, -45). Any angle that fails every test, NaN included, lands on LEFT.
             if (dragAngle >= -45 && dragAngle < 45)             // 상
             {
                 curDir = InputState.DRAG_DIRECTION.UP;
@@ -388,7 +385,7 @@ namespace Talmeria.Up {
             {
                 curDir = InputState.DRAG_DIRECTION.RIGHT;
             }
-            else if (dragAngle >= 135 || dragAngle < -145)      // 하
+            else if (dragAngle >= 135 || dragAngle < -135)      // 하
             {
                 curDir = InputState.DRAG_DIRECTION.DOWN;
             }
