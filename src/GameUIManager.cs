@@ -751,10 +751,10 @@ public class GameUIManager : Talmeria.Up.Singleton<GameUIManager>
 	}
 	
 	/// <summary>
-	/// bWin takes 0 for a win, 1 for a defeat and any other value for a draw. Only a win or a
+	/// matchResult takes 0 for a win, 1 for a defeat and any other value for a draw. Only a win or a
 	/// defeat records an achievement. Hiding the panel returns before any of this.
 	/// </summary>
-	public void MatchEndUIActive(bool bActive, int bWin = 0)
+	public void MatchEndUIActive(bool bActive, int matchResult = 0)
 	{
 		if (matchUI.pnEndObj)
 		{
@@ -764,7 +764,7 @@ public class GameUIManager : Talmeria.Up.Singleton<GameUIManager>
 		if(!bActive)
 			return;
 		
-		if(bWin == 0)
+		if(matchResult == 0)
 		{
 			Talmeria.Up.Singleton<AchievementManager>.Instance.SetAchievement("ACHIEVEMENT_ID_MATCH_RESULT_A");
 			
@@ -783,7 +783,7 @@ public class GameUIManager : Talmeria.Up.Singleton<GameUIManager>
 				matchUI.pnDrawObj.SetActive(false);
 			}
 		}
-		else if(bWin == 1)
+		else if(matchResult == 1)
 		{
 			Talmeria.Up.Singleton<AchievementManager>.Instance.SetAchievement("ACHIEVEMENT_ID_MATCH_RESULT_B");
 			
@@ -928,24 +928,24 @@ public class GameUIManager : Talmeria.Up.Singleton<GameUIManager>
 			CanFreeGiftCoinSound = true;
 			
 			//Scale
-			TweenScale tenScaleTween = spGoldBox.GetComponent<TweenScale>();
-			tenScaleTween.ResetToBeginning();
-			tenScaleTween.enabled = false;
+			TweenScale scaleTween = spGoldBox.GetComponent<TweenScale>();
+			scaleTween.ResetToBeginning();
+			scaleTween.enabled = false;
 			
 			//Position
-			TweenPosition tenPositionTween = spGoldBoxCover.GetComponent<TweenPosition>();
-			tenPositionTween.ResetToBeginning();
-			tenPositionTween.enabled = false;
+			TweenPosition positionTween = spGoldBoxCover.GetComponent<TweenPosition>();
+			positionTween.ResetToBeginning();
+			positionTween.enabled = false;
 			
 			
 			//WhiteEffect Alpha & Scale			
-			TweenAlpha whiteTenAlpha = spGoldBoxEffect.GetComponent<TweenAlpha>();			
-			whiteTenAlpha.ResetToBeginning();
-			whiteTenAlpha.enabled = false;
+			TweenAlpha effectAlpha = spGoldBoxEffect.GetComponent<TweenAlpha>();			
+			effectAlpha.ResetToBeginning();
+			effectAlpha.enabled = false;
 			
-			TweenAlpha tenAlpha = spGoldBoxWhiteEffect.GetComponent<TweenAlpha>();			
-			tenAlpha.ResetToBeginning();
-			tenAlpha.enabled = false;
+			TweenAlpha whiteAlpha = spGoldBoxWhiteEffect.GetComponent<TweenAlpha>();			
+			whiteAlpha.ResetToBeginning();
+			whiteAlpha.enabled = false;
 			
 			btGoldBoxPlay.SetActive(false);
 			spGoldBoxCoin.SetActive(false);
@@ -962,23 +962,23 @@ public class GameUIManager : Talmeria.Up.Singleton<GameUIManager>
 	public void FreeGiftBoxOpen()
 	{
 		//Scale
-		TweenScale tenScaleTween = spGoldBox.GetComponent<TweenScale>();
-		tenScaleTween.enabled = true;
-		tenScaleTween.PlayForward();
+		TweenScale scaleTween = spGoldBox.GetComponent<TweenScale>();
+		scaleTween.enabled = true;
+		scaleTween.PlayForward();
 		
 		//Position
-		TweenPosition tenPositionTween = spGoldBoxCover.GetComponent<TweenPosition>();
-		tenPositionTween.enabled = true;
-		tenPositionTween.PlayForward();
+		TweenPosition positionTween = spGoldBoxCover.GetComponent<TweenPosition>();
+		positionTween.enabled = true;
+		positionTween.PlayForward();
 		
 		//Cover Alpha
-		TweenAlpha tenAlpha = spGoldBoxEffect.GetComponent<TweenAlpha>();		
-		tenAlpha.enabled = true;		
-		tenAlpha.PlayForward();
+		TweenAlpha effectAlpha = spGoldBoxEffect.GetComponent<TweenAlpha>();		
+		effectAlpha.enabled = true;		
+		effectAlpha.PlayForward();
 		
-		TweenAlpha whiteTenAlpha = spGoldBoxWhiteEffect.GetComponent<TweenAlpha>();
-		whiteTenAlpha.enabled = true;		
-		whiteTenAlpha.PlayForward();
+		TweenAlpha whiteAlpha = spGoldBoxWhiteEffect.GetComponent<TweenAlpha>();
+		whiteAlpha.enabled = true;		
+		whiteAlpha.PlayForward();
 		
 		if (CanFreeGiftOpenSound)
 		{
@@ -1506,10 +1506,10 @@ public class GameUIManager : Talmeria.Up.Singleton<GameUIManager>
 			pnTimeAttackObj.transform.localScale = new Vector3(1, 1, 1);
 			
 			//Time Sprite
-			GameObject spCleanShotBack = pnTimeAttackObj.transform.FindChild("TimeSprite").gameObject;
-			if (null != spCleanShotBack)
+			GameObject spTimeBack = pnTimeAttackObj.transform.FindChild("TimeSprite").gameObject;
+			if (null != spTimeBack)
 			{
-				lbTimeAttackTimeText = spCleanShotBack.transform.FindChild("TimeLabel").gameObject;
+				lbTimeAttackTimeText = spTimeBack.transform.FindChild("TimeLabel").gameObject;
 				TimeDefaultDraw();
 			}			
 			
@@ -1748,8 +1748,8 @@ public class GameUIManager : Talmeria.Up.Singleton<GameUIManager>
 	/// </summary>
 	public bool IsFreeBoxTween()
 	{
-		TweenPosition tenPositionTween = spGoldBoxCover.GetComponent<TweenPosition>();
-		return tenPositionTween.isActiveAndEnabled;
+		TweenPosition positionTween = spGoldBoxCover.GetComponent<TweenPosition>();
+		return positionTween.isActiveAndEnabled;
 	}
 	
 	public bool IsPrizeBoxTween()
@@ -1887,30 +1887,30 @@ public class GameUIManager : Talmeria.Up.Singleton<GameUIManager>
 	{		
 		// The effect destroys itself after 1.5 seconds, and the destroy is scheduled before the
 		// object is set up.
-		GameObject pieceFxObjOrigin = Resources.Load<GameObject>("UI/Dunk_Textfx");
-		GameObject pieceFxObj = UnityEngine.Object.Instantiate(pieceFxObjOrigin) as UnityEngine.GameObject;	
-		Destroy(pieceFxObj, 1.5f);
+		GameObject dunkTextFxObjOrigin = Resources.Load<GameObject>("UI/Dunk_Textfx");
+		GameObject dunkTextFxObj = UnityEngine.Object.Instantiate(dunkTextFxObjOrigin) as UnityEngine.GameObject;	
+		Destroy(dunkTextFxObj, 1.5f);
 		
-		pieceFxObj.transform.parent = pnRootObj.transform;
-		pieceFxObj.transform.localScale = new Vector3(1, 1, 1);
+		dunkTextFxObj.transform.parent = pnRootObj.transform;
+		dunkTextFxObj.transform.localScale = new Vector3(1, 1, 1);
 		
-		UILabel timesp = pieceFxObj.transform.FindChild("Score").GetComponent<UILabel>();
-		if(timesp)
+		UILabel scoreLabel = dunkTextFxObj.transform.FindChild("Score").GetComponent<UILabel>();
+		if(scoreLabel)
 		{
-			timesp.text = "+"+ Score;
+			scoreLabel.text = "+"+ Score;
 		}
 		
-		UILabel score = pieceFxObj.transform.FindChild("Coin").FindChild("Label").GetComponent<UILabel>();
-		if(score)
+		UILabel coinLabel = dunkTextFxObj.transform.FindChild("Coin").FindChild("Label").GetComponent<UILabel>();
+		if(coinLabel)
 		{
-			score.text = "+"+Coin;
+			coinLabel.text = "+"+Coin;
 		}
 		
-		TweenAlpha whiteTween = pieceFxObj.transform.FindChild("WhiteBack").GetComponent<TweenAlpha>();
+		TweenAlpha whiteTween = dunkTextFxObj.transform.FindChild("WhiteBack").GetComponent<TweenAlpha>();
 		whiteTween.enabled = false;
 		whiteTween.ResetToBeginning();
 		
-		TweenScale tween = pieceFxObj.transform.FindChild("Dunk").GetComponent<TweenScale>();
+		TweenScale tween = dunkTextFxObj.transform.FindChild("Dunk").GetComponent<TweenScale>();
 		if (tween) 
 		{
 			tween.PlayForward();	
