@@ -610,8 +610,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 			{
 				if (true == assetBundles["ui"].asset[i].Contains (fileName))
 				{
-					Texture obj = (Texture)assetBundles["ui"].asset[i].LoadAsset(fileName) ;
-					return obj;
+					return (Texture)assetBundles["ui"].asset[i].LoadAsset(fileName) ;
 				}
 			}			
 		}
